@@ -1,0 +1,85 @@
+using System;
+using System.Runtime.InteropServices;
+using ShareMem;
+using Xunit;
+
+namespace Calibration.Tests
+{
+	public class ShareMemTests
+	{
+		static string NewName()
+		{
+			return "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		}
+
+		[Fact]
+		public void SecondAreaReadsWhatTheFirstWrote()
+		{
+			string name = NewName();
+			using (var writer = new SharedMemory(64, name))
+			using (var reader = new SharedMemory())
+			{
+				writer.CopyFrom(new byte[] { 1, 2, 3 });
+				reader.Open(64, name);
+				byte[] bytes = reader.CopyToBytes();
+				Assert.Equal(64, bytes.Length);
+				Assert.Equal(new byte[] { 1, 2, 3, 0 }, new[] { bytes[0], bytes[1], bytes[2], bytes[3] });
+
+				writer.CopyFrom(" Operator\0A ");
+				Assert.Equal("OperatorA", reader.CopyToString());
+
+				writer.Clear();
+				Assert.All(reader.CopyToBytes(), b => Assert.Equal(0, b));
+			}
+		}
+
+		[Fact]
+		public void OpenOfMissingNameThrows()
+		{
+			Assert.Throws<ApplicationException>(() => new SharedMemory().Open(64, NewName()));
+		}
+
+		[Fact]
+		public void ReaderTakesTheAnnouncedSizeAfterGrowth()
+		{
+			string name = NewName();
+			using (var creator = new SharedMemoryEx(100, name))
+			{
+				creator.CopyFrom(new byte[5000]);
+				using (var reader = new SharedMemoryEx())
+				{
+					reader.Open(name, AccessTypes.Full);
+					Assert.Equal(5000, reader.Size);
+					Assert.Throws<ApplicationException>(() => reader.CopyFrom(new byte[5001]));
+				}
+			}
+		}
+
+		[Fact]
+		public void CommBufRoundTripsThroughTwoAreas()
+		{
+			string name = NewName();
+			using (var writer = new SharedMemoryEx(Marshal.SizeOf(typeof(COMM_BUF)), name))
+			using (var reader = new SharedMemoryEx())
+			{
+				var comm = (COMM_BUF)Marshal.PtrToStructure(new IntPtr(writer.Address), typeof(COMM_BUF));
+				comm.CalMsg.CurCaliIndex = 3;
+				comm.CalMsg.Operator = "张三";
+				comm.CalMsg.Item[3].CurveNum = 1;
+				comm.CalMsg.Item[3].CurveIndex[0] = 7;
+				comm.BufferRecord.OrigRecordL = 664;
+				comm.BufferRecord.RealOrigPtr[2] = 512;
+				Marshal.StructureToPtr(comm, new IntPtr(writer.Address), false);
+				reader.Open(name);
+				var back = (COMM_BUF)Marshal.PtrToStructure(new IntPtr(reader.Address), typeof(COMM_BUF));
+				Assert.Equal(27335, Marshal.SizeOf(comm));
+				Assert.Equal(3, back.CalMsg.CurCaliIndex);
+				Assert.Equal("张三", back.CalMsg.Operator);
+				Assert.Equal(1, back.CalMsg.Item[3].CurveNum);
+				Assert.Equal(7, back.CalMsg.Item[3].CurveIndex[0]);
+				Assert.Equal(664, back.BufferRecord.OrigRecordL);
+				Assert.Equal(512, back.BufferRecord.RealOrigPtr[2]);
+			}
+		}
+	}
+}
