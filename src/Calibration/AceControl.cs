@@ -67,7 +67,7 @@ namespace Calibration
         {
             try
             {
-                Assembly library = Assembly.LoadFrom("D:\\Ace\\Bin\\LogBin\\AceSample.dll");
+                Assembly library = Assembly.LoadFrom("D:/Ace/Bin/LogBin/AceSample.dll");
                 rType = library.GetType("AceSample.AceControl");
                 Method_Send_100KDenSpm_Cmd = rType.GetMethod("Send_100KDenSpm_Cmd");
                 propDS = rType.GetProperty("DS");

@@ -1286,14 +1286,14 @@ namespace Calibration
 
 		private CaliData Cali = new CaliData();
 
-		private string BootDir = @"D:\Ace\Cali\";
+		private string BootDir = "D:/Ace/Cali/";
 		private string CaliFilePath;
 		private string CaliFileName;
 
 		#region  For Call Export Function
 
 		//1-生成密度刻度单女布局报表
-		private string CaliDllDir = @"D:\Ace\Bin\CaliDll\"; // 刻度报表动态库目录
+		private string CaliDllDir = "D:/Ace/Bin/CaliDll/"; // 刻度报表动态库目录
 		private string CaliReportDll = "CaliReport.dll";
 
 		private MethodInfo Method_Print_Cali_Report;  // 1-生成密度刻度单女布局报表
@@ -1304,7 +1304,7 @@ namespace Calibration
 
 		private void DispForm_Load(object sender, System.EventArgs e)
 		{
-			CaliFilePath = BootDir + @"DENSPM100KII\";
+			CaliFilePath = BootDir + "DENSPM100KII/";
 			Directory.CreateDirectory(CaliFilePath);
 			InitToolNum();
 
