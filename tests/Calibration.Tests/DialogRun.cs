@@ -104,8 +104,7 @@ namespace Calibration.Tests
 			{
 				FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 				Boxes.Add(text != null ? (string)text.GetValue(box) : box.Text);
-				Button answer = box.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == Answer);
-				if (answer != null) answer.PerformClick(); else box.Close();
+				box.DialogResult = Answer;
 			}
 		}
 
