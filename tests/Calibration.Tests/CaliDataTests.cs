@@ -33,15 +33,6 @@ namespace Calibration.Tests
 			cali.CloseConnect();
 		}
 
-		static CaliData Load(string file, CaliType type)
-		{
-			var cali = new CaliData();
-			cali.OpenConnect(file);
-			cali.LoadTable(type);
-			cali.CloseConnect();
-			return cali;
-		}
-
 		[Fact]
 		public void CalibrateRecordRoundTrips()
 		{
@@ -57,7 +48,7 @@ namespace Calibration.Tests
 			cali.Sect[5].SpmData[1, 511] = 8.25f;
 			Save(file, cali, CaliType.Calibrate);
 
-			var back = Load(file, CaliType.Calibrate);
+			var back = DialogRun.Load(file, CaliType.Calibrate);
 			Assert.Equal(2.5f, back.Coef[0].Spm_K[0]);
 			Assert.Equal(-0.75f, back.Coef[0].Spm_B[2]);
 			Assert.Equal(123.5f, back.Coef[0].ZDEN[3]);
@@ -81,10 +72,10 @@ namespace Calibration.Tests
 			cali.Sect[2].ZDEN = 2.6f;
 			Save(file, cali, CaliType.Verify);
 
-			var verify = Load(file, CaliType.Verify);
+			var verify = DialogRun.Load(file, CaliType.Verify);
 			Assert.Equal(3f, verify.Coef[0].Spm_K[0]);
 			Assert.Equal(2.6f, verify.Sect[2].ZDEN);
-			Assert.Equal(2.2f, Load(file, CaliType.Calibrate).Sect[2].ZDEN);
+			Assert.Equal(2.2f, DialogRun.Load(file, CaliType.Calibrate).Sect[2].ZDEN);
 
 			Save(file, cali, CaliType.Calibrate);
 			cali.OpenConnect(file);
@@ -101,7 +92,7 @@ namespace Calibration.Tests
 			cali.Coef[0].Spm_K[2] = 4.5f;
 			Save(file, cali, CaliType.Calibrate);
 
-			Assert.Equal(4.5f, Load(file, CaliType.After).Coef[0].Spm_K[2]);
+			Assert.Equal(4.5f, DialogRun.Load(file, CaliType.After).Coef[0].Spm_K[2]);
 		}
 	}
 }

@@ -41,6 +41,33 @@ namespace Calibration.Tests
 			return "2242 " + string.Join(" ", Enumerable.Range(1, 255).Select(channel)) + " " + sft;
 		}
 
+		/// <summary>
+		/// A calibration file named Tool&amp;Source.cali in a folder of its own, with the values set
+		/// saved as a calibration.
+		/// </summary>
+		internal static string CaliFile(string name, Action<CaliData> set)
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), name + ".cali");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			var cali = new CaliData();
+			set(cali);
+			cali.NewFile(file);
+			cali.OpenConnect(file);
+			cali.CreateTable();
+			cali.SaveTable(CaliType.Calibrate);
+			cali.CloseConnect();
+			return file;
+		}
+
+		internal static CaliData Load(string file, CaliType type)
+		{
+			var cali = new CaliData();
+			cali.OpenConnect(file);
+			cali.LoadTable(type);
+			cali.CloseConnect();
+			return cali;
+		}
+
 		public DialogRun(string spectrum, params string[] caliFiles)
 		{
 			if (Directory.Exists("D:/Ace/Cali")) Directory.Delete("D:/Ace/Cali", true);

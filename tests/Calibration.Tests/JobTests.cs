@@ -11,20 +11,6 @@ namespace Calibration.Tests
 		// Counts per second of a channel that holds n counts in every 0.5 s record.
 		static double Rate(int n) { return n / (2242 * 0.000223); }
 
-		static string MasterFile(Action<CaliData> set)
-		{
-			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "T1&S1.cali");
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			var cali = new CaliData();
-			set(cali);
-			cali.NewFile(file);
-			cali.OpenConnect(file);
-			cali.CreateTable();
-			cali.SaveTable(CaliType.Calibrate);
-			cali.CloseConnect();
-			return file;
-		}
-
 		static void Sample(DialogRun run, string button)
 		{
 			run.Get<NumericUpDown>("numericInterval").Value = 5;
@@ -69,7 +55,7 @@ namespace Calibration.Tests
 		[Fact]
 		public void LiveRatesOfAStandardHaveTheBackgroundTakenOff()
 		{
-			string file = MasterFile(c => c.Coef[0].BKG[0] = 100);
+			string file = DialogRun.CaliFile("T1&S1", c => c.Coef[0].BKG[0] = 100);
 			using (var run = new DialogRun(DialogRun.Spectrum(c => 10, 0), file))
 			{
 				run.Get<RadioButton>("radioMG2").Checked = true;
@@ -117,7 +103,7 @@ namespace Calibration.Tests
 		{
 			const float K = 600f / 207, K2 = 1f, B2 = 0.35f - 40f / 340;
 			float[] zden = { 0.5f, 110000f, 0.4f, 54000f };
-			string file = MasterFile(c =>
+			string file = DialogRun.CaliFile("T1&S1", c =>
 			{
 				c.Coef[0].Spm_K[0] = K;
 				c.Coef[0].Spm_B[0] = 60 - 23 * K;

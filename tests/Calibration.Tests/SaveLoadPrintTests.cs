@@ -48,7 +48,7 @@ namespace Calibration.Tests
 				cali.Coef[0].Spm_K[2] = 0.5f;
 				Save(run, CaliType.Calibrate);
 				Assert.Single(run.Boxes);
-				Assert.Equal(0.25f, Load(file, CaliType.Calibrate).Coef[0].Spm_K[2]);
+				Assert.Equal(0.25f, DialogRun.Load(file, CaliType.Calibrate).Coef[0].Spm_K[2]);
 
 				Save(run, CaliType.Verify);
 				Assert.Single(run.Boxes);
@@ -60,28 +60,9 @@ namespace Calibration.Tests
 			}
 		}
 
-		static CaliData Load(string file, CaliType type)
-		{
-			var cali = new CaliData();
-			cali.OpenConnect(file);
-			cali.LoadTable(type);
-			cali.CloseConnect();
-			return cali;
-		}
-
 		static string CaliFile(string name, float peak, float std)
 		{
-			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), name + ".cali");
-			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			var cali = new CaliData();
-			cali.Sect[0].CAL[0] = peak;
-			cali.Sect[2].STD[0] = std;
-			cali.NewFile(file);
-			cali.OpenConnect(file);
-			cali.CreateTable();
-			cali.SaveTable(CaliType.Calibrate);
-			cali.CloseConnect();
-			return file;
+			return DialogRun.CaliFile(name, cali => { cali.Sect[0].CAL[0] = peak; cali.Sect[2].STD[0] = std; });
 		}
 
 		[Fact]
