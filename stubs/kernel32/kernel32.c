@@ -152,3 +152,11 @@ void CloseHandle(int Handle)
 		shm_unlink(handles[Handle - 1].name);
 	handles[Handle - 1].name[0] = 0;
 }
+
+/* As on Windows, the handles left open close when the process ends. */
+__attribute__((destructor)) static void close_all_handles(void)
+{
+	int i;
+	for (i = 0; i < MAX_HANDLES; i++)
+		CloseHandle(i + 1);
+}
