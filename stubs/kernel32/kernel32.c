@@ -6,6 +6,7 @@
 #include <fcntl.h>
 #include <stdint.h>
 #include <string.h>
+#include <sys/file.h>
 #include <sys/mman.h>
 #include <sys/stat.h>
 #include <unistd.h>
@@ -35,6 +36,7 @@ static void posix_name(const char *name, char *out)
 static int new_handle(int fd, const char *name)
 {
 	int i;
+	flock(fd, LOCK_SH);
 	for (i = 0; i < MAX_HANDLES; i++)
 		if (handles[i].name[0] == 0) {
 			handles[i].fd = fd;
@@ -138,25 +140,31 @@ int UnmapViewOfFile(int lpBaseAddress)
 	return 0;
 }
 
-/* The name goes away when the process's last handle to it closes. */
+/* As on Windows, the name goes when the last handle or view of it, in any process, closes: every
+ * handle holds a shared flock, which its views keep while they are mapped, so an exclusive one
+ * succeeds only when none is left. */
 void CloseHandle(int Handle)
 {
-	int i;
+	int fd;
 	if (!valid(Handle))
 		return;
 	close(handles[Handle - 1].fd);
-	for (i = 0; i < MAX_HANDLES; i++)
-		if (i != Handle - 1 && strcmp(handles[i].name, handles[Handle - 1].name) == 0)
-			break;
-	if (i == MAX_HANDLES)
-		shm_unlink(handles[Handle - 1].name);
+	fd = shm_open(handles[Handle - 1].name, O_RDWR, 0600);
+	if (fd >= 0) {
+		if (flock(fd, LOCK_EX | LOCK_NB) == 0)
+			shm_unlink(handles[Handle - 1].name);
+		close(fd);
+	}
 	handles[Handle - 1].name[0] = 0;
 }
 
-/* As on Windows, the handles left open close when the process ends. */
+/* As on Windows, the views and handles left open close when the process ends. */
 __attribute__((destructor)) static void close_all_handles(void)
 {
 	int i;
+	for (i = 0; i < MAX_VIEWS; i++)
+		if (views[i].addr)
+			UnmapViewOfFile((int)(uintptr_t)views[i].addr);
 	for (i = 0; i < MAX_HANDLES; i++)
 		CloseHandle(i + 1);
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 using ShareMem;
 using Xunit;
@@ -51,6 +52,31 @@ namespace Calibration.Tests
 					reader.Open(name, AccessTypes.Full);
 					Assert.Equal(5000, reader.Size);
 					Assert.Throws<ApplicationException>(() => reader.CopyFrom(new byte[5001]));
+				}
+			}
+		}
+
+		[Fact]
+		public void AreaOutlivesReadersInOtherProcesses()
+		{
+			string name = NewName();
+			using (var creator = new SharedMemoryEx(100, name))
+			{
+				creator.CopyFrom("UseArea");
+				for (int run = 0; run < 2; run++)
+				{
+					var start = new ProcessStartInfo("mono", "ShareMemReader.exe " + name)
+					{
+						WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+						UseShellExecute = false,
+						RedirectStandardOutput = true,
+					};
+					using (Process reader = Process.Start(start))
+					{
+						string output = reader.StandardOutput.ReadToEnd();
+						reader.WaitForExit();
+						Assert.Equal("100\nUseArea\n", output);
+					}
 				}
 			}
 		}
