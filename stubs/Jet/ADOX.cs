@@ -8,8 +8,7 @@ namespace ADOX
 	{
 		public object Create(string connectString)
 		{
-			const string key = "Data Source=";
-			SqliteConnection.CreateFile(connectString.Substring(connectString.LastIndexOf(key) + key.Length));
+			SqliteConnection.CreateFile(System.Data.OleDb.OleDbConnection.DataSource(connectString));
 			return null;
 		}
 	}

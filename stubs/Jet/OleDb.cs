@@ -17,9 +17,15 @@ namespace System.Data.OleDb
 			set
 			{
 				connectionString = value;
-				const string key = "Data Source=";
-				Sqlite.ConnectionString = "Data Source=" + value.Substring(value.LastIndexOf(key) + key.Length);
+				Sqlite.ConnectionString = "Data Source=" + DataSource(value);
 			}
+		}
+
+		// The database file that a connection string's "Data Source=" names; ADOX's Catalog reads it too.
+		internal static string DataSource(string connectionString)
+		{
+			const string key = "Data Source=";
+			return connectionString.Substring(connectionString.LastIndexOf(key) + key.Length);
 		}
 
 		public void Open()
