@@ -164,7 +164,7 @@ __attribute__((destructor)) static void close_all_handles(void)
 	int i;
 	for (i = 0; i < MAX_VIEWS; i++)
 		if (views[i].addr)
-			UnmapViewOfFile((int)(uintptr_t)views[i].addr);
+			munmap(views[i].addr, views[i].length);
 	for (i = 0; i < MAX_HANDLES; i++)
 		CloseHandle(i + 1);
 }
