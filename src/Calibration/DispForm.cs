@@ -1684,17 +1684,17 @@ namespace Calibration
             double a2 = Math.Log(MG_Max / Mix_Max);
             Denst = h1 * d2 - h2 * d1;
             if (Denst == 0) Denst = 0.0000001f;
-            double EA = (h1 * e1 - h2 * e2) / Denst;
+            double EA = (h1 * e2 - h2 * e1) / Denst;
             if (h2 == 0) h2 = 0.0000001f;
-            double ES = (e1 - EA * d2) / (-h2);
+            double ES = (e2 - EA * d2) / (-h2);
             // E1 and A1 are the intercepts of count = E1 * exp(-ES * v1 + EA * v2) and count = A1
             // * exp(-AS * v1 + AA * v2). Each is fixed so that the MG standard lies exactly on its
             // curve.
             double E1 = MG_Min * Math.Exp(ES * v1 - EA * v2);
             Denst = (float)(h1 * d2 - h2 * d1);
             if (Denst == 0) Denst = 0.0000001f;
-            double AA = (h1 * a1 - h2 * a2) / Denst;
-            double AS = (a1 - AA * d2) / (-h2);
+            double AA = (h1 * a2 - h2 * a1) / Denst;
+            double AS = (a2 - AA * d2) / (-h2);
             double A1 = MG_Max * Math.Exp(AS * v1 - AA * v2);
             double N = ES * AA - AS * EA;
             if (N == 0) N = 0.0000001f;
@@ -2339,81 +2339,89 @@ namespace Calibration
 			StdCORR_COR.ReadOnly = true;
 			StdPE_Low.ReadOnly = true;		//标准镅光电密度
 			StdPE_High.ReadOnly = true;		//标准钆光电密度
-			// float.Parse throws FormatException on empty or non-numeric text, and nothing here
-			// catches it.
-			Cali.Sect[2].STD[0] = float.Parse(StdMG_DEN.Text);
-			Cali.Sect[2].STD[1] = float.Parse(StdMG_COR.Text);
-			Cali.Sect[3].STD[0] = float.Parse(StdAL_DEN.Text);
-			Cali.Sect[3].STD[1] = float.Parse(StdAL_COR.Text);
-			Cali.Sect[4].STD[0] = float.Parse(StdCORR_DEN.Text);
-			Cali.Sect[4].STD[1] = float.Parse(StdCORR_COR.Text);
-			// Low and high PE go to Sect[5].STD[0] and STD[1], which ComputeKB2 reads as MG_DEN
-			// and AL_DEN.
-			Cali.Sect[5].STD[0] = float.Parse(StdPE_Low.Text);
-			Cali.Sect[5].STD[1] = float.Parse(StdPE_High.Text);
-
-			comboBoxToolSN.Enabled = false;
-			comboBoxRadioSN.Enabled = false;
-			comboBoxCaliType.Enabled = false;
-			buttonSampleBKG.Enabled = true;
-			buttonSamplePeak.Enabled = true;
-			buttonSampleZDEN.Enabled = true;
-			buttonInputOK.Visible = false;
-			buttonInput.Visible = true;
-
-			SampleTotal = 0;
-			CaliDone = 0;
-			if(Cali.type == CaliType.Input)
+			// Empty or non-numeric text throws FormatException; the dialog then goes back to input
+			// as the Input button leaves it, so the values can be typed again.
+			try
 			{
-				Cali.Sect[0].CAL[0] = Convert.ToSingle(textBoxM00.Text);
-				Cali.Sect[0].CAL[1] = Convert.ToSingle(textBoxM01.Text);
-				Cali.Sect[0].CAL[2] = Convert.ToSingle(textBoxM02.Text);
-				Cali.Sect[0].CAL[3] = Convert.ToSingle(textBoxM03.Text);
-				Cali.Sect[1].CAL[0] = Convert.ToSingle(textBoxM20.Text);
-				Cali.Sect[1].CAL[1] = Convert.ToSingle(textBoxM21.Text);
-				Cali.Sect[1].CAL[2] = Convert.ToSingle(textBoxM22.Text);
-				Cali.Sect[1].CAL[3] = Convert.ToSingle(textBoxM23.Text);
-				Cali.Sect[1].CAL[4] = Convert.ToSingle(textBoxM24.Text);
-				// Avoids dividing by zero in the background ratio on the next line.
-				if (Cali.Sect[1].CAL[3] == 0f)Cali.Sect[1].CAL[3] = 0.00001f;
-				Cali.Sect[1].CAL[5] = Cali.Sect[1].CAL[0] / Cali.Sect[1].CAL[3];
-				Cali.Sect[2].CAL[0] = Convert.ToSingle(MG_SOFT.Text);
-				Cali.Sect[2].CAL[1] = Convert.ToSingle(MG_SFT2.Text);
-				Cali.Sect[2].CAL[2] = Convert.ToSingle(MG_HRD1.Text);
-				Cali.Sect[2].CAL[3] = Convert.ToSingle(MG_HRD2.Text);
-				Cali.Sect[2].CAL[4] = Convert.ToSingle(MG_SSD.Text);
-				Cali.Sect[2].CAL[5] = Convert.ToSingle(MG_SHR.Text);
-				Cali.Sect[3].CAL[0] = Convert.ToSingle(MG2_SOFT.Text);
-				Cali.Sect[3].CAL[1] = Convert.ToSingle(MG2_SFT2.Text);
-				Cali.Sect[3].CAL[2] = Convert.ToSingle(MG2_HRD1.Text);
-				Cali.Sect[3].CAL[3] = Convert.ToSingle(MG2_HRD2.Text);
-				Cali.Sect[3].CAL[4] = Convert.ToSingle(MG2_SSD.Text);
-				Cali.Sect[3].CAL[5] = Convert.ToSingle(MG2_SHR.Text);
-				Cali.Sect[4].CAL[0] = Convert.ToSingle(AL_SOFT.Text);
-				Cali.Sect[4].CAL[1] = Convert.ToSingle(AL_SFT2.Text);
-				Cali.Sect[4].CAL[2] = Convert.ToSingle(AL_HRD1.Text);
-				Cali.Sect[4].CAL[3] = Convert.ToSingle(AL_HRD2.Text);
-				Cali.Sect[4].CAL[4] = Convert.ToSingle(AL_SSD.Text);
-				Cali.Sect[4].CAL[5] = Convert.ToSingle(AL_SHR.Text);
-				Cali.Sect[5].CAL[0] = Convert.ToSingle(AL2_SOFT.Text);
-				Cali.Sect[5].CAL[1] = Convert.ToSingle(AL2_SFT2.Text);
-				Cali.Sect[5].CAL[2] = Convert.ToSingle(AL2_HRD1.Text);
-				Cali.Sect[5].CAL[3] = Convert.ToSingle(AL2_HRD2.Text);
-				Cali.Sect[5].CAL[4] = Convert.ToSingle(AL2_SSD.Text);
-				Cali.Sect[5].CAL[5] = Convert.ToSingle(AL2_SHR.Text);
-				// ComputeKB sets BKG and the channel K and B before ComputeKB2 uses the section
-				// counts.
-				ComputeKB();
-				ComputeKB2();
-			}
-			else
-			{
-				// buttonInput_Click stopped the timer; every type except Input and Default
-				// restarts it here.
-				if(Cali.type != CaliType.Default) 
+				Cali.Sect[2].STD[0] = float.Parse(StdMG_DEN.Text);
+				Cali.Sect[2].STD[1] = float.Parse(StdMG_COR.Text);
+				Cali.Sect[3].STD[0] = float.Parse(StdAL_DEN.Text);
+				Cali.Sect[3].STD[1] = float.Parse(StdAL_COR.Text);
+				Cali.Sect[4].STD[0] = float.Parse(StdCORR_DEN.Text);
+				Cali.Sect[4].STD[1] = float.Parse(StdCORR_COR.Text);
+				// Low and high PE go to Sect[5].STD[0] and STD[1], which ComputeKB2 reads as MG_DEN
+				// and AL_DEN.
+				Cali.Sect[5].STD[0] = float.Parse(StdPE_Low.Text);
+				Cali.Sect[5].STD[1] = float.Parse(StdPE_High.Text);
+
+				comboBoxToolSN.Enabled = false;
+				comboBoxRadioSN.Enabled = false;
+				comboBoxCaliType.Enabled = false;
+				buttonSampleBKG.Enabled = true;
+				buttonSamplePeak.Enabled = true;
+				buttonSampleZDEN.Enabled = true;
+				buttonInputOK.Visible = false;
+				buttonInput.Visible = true;
+
+				SampleTotal = 0;
+				CaliDone = 0;
+				if(Cali.type == CaliType.Input)
 				{
-					timer1.Start();
+					Cali.Sect[0].CAL[0] = Convert.ToSingle(textBoxM00.Text);
+					Cali.Sect[0].CAL[1] = Convert.ToSingle(textBoxM01.Text);
+					Cali.Sect[0].CAL[2] = Convert.ToSingle(textBoxM02.Text);
+					Cali.Sect[0].CAL[3] = Convert.ToSingle(textBoxM03.Text);
+					Cali.Sect[1].CAL[0] = Convert.ToSingle(textBoxM20.Text);
+					Cali.Sect[1].CAL[1] = Convert.ToSingle(textBoxM21.Text);
+					Cali.Sect[1].CAL[2] = Convert.ToSingle(textBoxM22.Text);
+					Cali.Sect[1].CAL[3] = Convert.ToSingle(textBoxM23.Text);
+					Cali.Sect[1].CAL[4] = Convert.ToSingle(textBoxM24.Text);
+					// Avoids dividing by zero in the background ratio on the next line.
+					if (Cali.Sect[1].CAL[3] == 0f)Cali.Sect[1].CAL[3] = 0.00001f;
+					Cali.Sect[1].CAL[5] = Cali.Sect[1].CAL[0] / Cali.Sect[1].CAL[3];
+					Cali.Sect[2].CAL[0] = Convert.ToSingle(MG_SOFT.Text);
+					Cali.Sect[2].CAL[1] = Convert.ToSingle(MG_SFT2.Text);
+					Cali.Sect[2].CAL[2] = Convert.ToSingle(MG_HRD1.Text);
+					Cali.Sect[2].CAL[3] = Convert.ToSingle(MG_HRD2.Text);
+					Cali.Sect[2].CAL[4] = Convert.ToSingle(MG_SSD.Text);
+					Cali.Sect[2].CAL[5] = Convert.ToSingle(MG_SHR.Text);
+					Cali.Sect[3].CAL[0] = Convert.ToSingle(MG2_SOFT.Text);
+					Cali.Sect[3].CAL[1] = Convert.ToSingle(MG2_SFT2.Text);
+					Cali.Sect[3].CAL[2] = Convert.ToSingle(MG2_HRD1.Text);
+					Cali.Sect[3].CAL[3] = Convert.ToSingle(MG2_HRD2.Text);
+					Cali.Sect[3].CAL[4] = Convert.ToSingle(MG2_SSD.Text);
+					Cali.Sect[3].CAL[5] = Convert.ToSingle(MG2_SHR.Text);
+					Cali.Sect[4].CAL[0] = Convert.ToSingle(AL_SOFT.Text);
+					Cali.Sect[4].CAL[1] = Convert.ToSingle(AL_SFT2.Text);
+					Cali.Sect[4].CAL[2] = Convert.ToSingle(AL_HRD1.Text);
+					Cali.Sect[4].CAL[3] = Convert.ToSingle(AL_HRD2.Text);
+					Cali.Sect[4].CAL[4] = Convert.ToSingle(AL_SSD.Text);
+					Cali.Sect[4].CAL[5] = Convert.ToSingle(AL_SHR.Text);
+					Cali.Sect[5].CAL[0] = Convert.ToSingle(AL2_SOFT.Text);
+					Cali.Sect[5].CAL[1] = Convert.ToSingle(AL2_SFT2.Text);
+					Cali.Sect[5].CAL[2] = Convert.ToSingle(AL2_HRD1.Text);
+					Cali.Sect[5].CAL[3] = Convert.ToSingle(AL2_HRD2.Text);
+					Cali.Sect[5].CAL[4] = Convert.ToSingle(AL2_SSD.Text);
+					Cali.Sect[5].CAL[5] = Convert.ToSingle(AL2_SHR.Text);
+					// ComputeKB sets BKG and the channel K and B before ComputeKB2 uses the section
+					// counts.
+					ComputeKB();
+					ComputeKB2();
 				}
+				else
+				{
+					// buttonInput_Click stopped the timer; every type except Input and Default
+					// restarts it here.
+					if(Cali.type != CaliType.Default) 
+					{
+						timer1.Start();
+					}
+				}
+			}
+			catch (FormatException ex)
+			{
+				MessageBox.Show(ex.Message);
+				buttonInput_Click(sender, e);
 			}
 		}
 

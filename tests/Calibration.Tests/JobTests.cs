@@ -95,6 +95,20 @@ namespace Calibration.Tests
 					Assert.NotEqual(0f, cali.Coef[0].ZDEN[i]);
 					Assert.False(float.IsNaN(cali.Coef[0].ZDEN[i]) || float.IsInfinity(cali.Coef[0].ZDEN[i]));
 				}
+				// The AL and AL+MG blocks lie on count = E1 * exp(-ES * DEN + EA * COR) for one EA, and on
+				// the hard count's curve with AS and A1 alike.
+				Func<int, double> total = s => cali.Sect[s].CAL[4] / (1 - 2e-6 * cali.Sect[s].CAL[4]);
+				Func<int, double> hard = s =>
+				{
+					float[] c = cali.Sect[s].CAL;
+					return (c[2] + c[3]) / (1 - 4e-6 * ((c[0] / c[3] * 1.33 + 1) * c[3] + c[2] + c[1] + 1500));
+				};
+				foreach (var curve in new[] { Tuple.Create(total, 2), Tuple.Create(hard, 0) })
+				{
+					float slope = cali.Coef[0].ZDEN[curve.Item2], at = cali.Coef[0].ZDEN[curve.Item2 + 1];
+					Func<int, int, double> ea = (sect, std) => (Math.Log(curve.Item1(sect) / at) + slope * cali.Sect[std].STD[0]) / cali.Sect[std].STD[1];
+					Assert.Equal(ea(4, 4), ea(5, 3), 3);
+				}
 			}
 		}
 
@@ -169,6 +183,14 @@ namespace Calibration.Tests
 				Assert.Equal(1f, cali.Sect[5].STD[0]);
 				Assert.True(run.Get<Button>("buttonInput").Visible);
 				Assert.Empty(run.Boxes);
+
+				// An empty standard is shown and leaves the dialog in input, its fields open.
+				run.Click("buttonInput");
+				run.Get<TextBox>("StdMG_DEN").Text = "";
+				run.Click("buttonInputOK");
+				Assert.Single(run.Boxes);
+				Assert.True(run.Get<Button>("buttonInputOK").Visible);
+				Assert.False(run.Get<TextBox>("StdMG_DEN").ReadOnly);
 			}
 		}
 
