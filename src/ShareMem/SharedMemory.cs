@@ -97,11 +97,10 @@ namespace ShareMem
             {
                 throw new ApplicationException(@"Can't Create MappingFile " + Name);
             }
-            // On failure here hMap stays open until Close or Dispose is called; the exception does
-            // not release it.
             lpAddr = MapViewOfFile(hMap, (int)Access, 0, 0, Size);
             if (lpAddr == 0)
             {
+                Close();
                 throw new ApplicationException(@"Can't Map MappingFile " + Name);
             }
         }
@@ -147,6 +146,7 @@ namespace ShareMem
             lpAddr = MapViewOfFile(hMap, (int)Access, 0, Offset, Size);
             if (lpAddr == 0)
             {
+                Close();
                 throw new ApplicationException(@"Can't Map MappingFile " + Name);
             }
         }
@@ -156,11 +156,14 @@ namespace ShareMem
         #region 共享内存的读写函数
         public virtual void CopyFrom(byte[] source, int startIndex, int length)
         {
+            if (length > this.size)
+            {
+                throw new ApplicationException("Can't Write so many bytes. Writalbe size " + this.size + " .Want write size " + length);
+            }
             // Length records the last written byte count only; readers still see Size bytes, since
             // nothing stores the count in the shared area.
             this.length = length;
             Clear();
-            // No bounds check against Size here; length beyond the view writes past the mapping.
             Marshal.Copy(source, startIndex, new IntPtr(this.Address), length);
         }
         public virtual void CopyFrom(byte[] source)
@@ -190,7 +193,7 @@ namespace ShareMem
         public virtual byte[] CopyToBytes(int startIndex ,int length)
         {
             byte[] b = new byte[length];
-            CopyTo(b, startIndex, length);
+            Array.Copy(CopyToBytes(), startIndex, b, 0, length);
             return b;
         }
         public virtual string CopyToString()

@@ -43,11 +43,21 @@ namespace ShareMem
                 {
                     throw new ApplicationException("Can't Write so many bytes. Writalbe size " + Size + " .Want write size "+length);
                 }
-                // The notice is sent before the area is recreated. Create closes this process's
-                // handle, and the named object only grows if no reader still holds the old one
-                // open; otherwise the existing smaller object is reopened.
+                // Create closes this process's handle, and the named object only grows if no reader
+                // still holds the old one open; otherwise the existing smaller object is reopened and
+                // the larger view fails. The old size is then mapped again, and the notice is sent
+                // only once the larger area exists.
+                int oldSize = base.Size;
+                try
+                {
+                    Create(length, Name, curlpSecuAttrs, curProtection, curSection, curAccess);
+                }
+                catch (ApplicationException)
+                {
+                    Create(oldSize, Name, curlpSecuAttrs, curProtection, curSection, curAccess);
+                    throw;
+                }
                 SendChangeMsg(length);
-                Create(length, Name, curlpSecuAttrs, curProtection, curSection, curAccess);
             }
         }
         private void SendChangeMsg(int length)
@@ -119,7 +129,7 @@ namespace ShareMem
             if (msgmem == null)
             {
                 msgmem = new SharedMemory();
-                msgmemname = GetMsgMemName(Name);
+                if (msgmemname == null) msgmemname = GetMsgMemName(Name);
                 // The companion must already exist, because it is opened with full access and Open
                 // throws if the creator has not made it.
                 msgmem.Open(msgmemsize, msgmemname, 0, AccessTypes.Full);
@@ -164,7 +174,8 @@ namespace ShareMem
         }
         public virtual void Open(int Size, string Name, int Offset, AccessTypes Access,string MsgMemName)
         {
-            // MsgMemName is ignored here; the companion name is always derived from Name.
+            // A null MsgMemName leaves the companion name to be derived from Name.
+            this.msgmemname = MsgMemName;
             Open(Size, Name, Offset, Access);
         }
         #endregion
@@ -174,9 +185,8 @@ namespace ShareMem
             if (msgmem == null)
             {
                 msgmem = new SharedMemory();
-                // msgmemname set by the seven-argument Create is overwritten here, so the derived
-                // name is what is used.
-                msgmemname = GetMsgMemName(Name);
+                // A name given to the seven-argument Create is kept; otherwise it is derived.
+                if (msgmemname == null) msgmemname = GetMsgMemName(Name);
                 msgmem.Create(msgmemsize, msgmemname, ProtectionTypes.PageReadWrite, SectionTypes.SecCommit, AccessTypes.Full);
                 // The initial size is announced once; later growth sends its notice from
                 // CheckFrom.

@@ -25,6 +25,8 @@ namespace Calibration.Tests
 				byte[] bytes = reader.CopyToBytes();
 				Assert.Equal(64, bytes.Length);
 				Assert.Equal(new byte[] { 1, 2, 3, 0 }, new[] { bytes[0], bytes[1], bytes[2], bytes[3] });
+				Assert.Equal(new byte[] { 2, 3 }, reader.CopyToBytes(1, 2));
+				Assert.Throws<ApplicationException>(() => writer.CopyFrom(new byte[65]));
 
 				writer.CopyFrom(" Operator\0A ");
 				Assert.Equal("OperatorA", reader.CopyToString());
@@ -52,6 +54,13 @@ namespace Calibration.Tests
 					reader.Open(name, AccessTypes.Full);
 					Assert.Equal(5000, reader.Size);
 					Assert.Throws<ApplicationException>(() => reader.CopyFrom(new byte[5001]));
+
+					// While a reader holds the area it cannot grow: the write fails, and both sides
+					// keep the 5000 bytes they share.
+					Assert.Throws<ApplicationException>(() => creator.CopyFrom(new byte[6000]));
+					Assert.Equal(5000, reader.Size);
+					creator.CopyFrom("Kept");
+					Assert.Equal("Kept", reader.CopyToString());
 				}
 			}
 		}
